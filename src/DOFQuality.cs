@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public enum DOFQuality
+{
+    Low, Medium, High
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class Helper
+{
+
+	public static bool IsInUGUI()
+	{
+		return false;
+	}
+}

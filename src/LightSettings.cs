@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public enum LightSettings
+{
+    Default, Realtime, Mixed, Baked
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public enum LightsShadow
+{
+    OnlyDirectionalSoft, OnlyDirectionalHard, AllLightsSoft, AllLightsHard, Off
+}

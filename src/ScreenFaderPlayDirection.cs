@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public enum ScreenFaderPlayDirection
+{
+    FadeIn, FadeOut, FadeOutIn, FadeInOut
+}
