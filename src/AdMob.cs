@@ -283,6 +283,12 @@ public class AdMob : MonoBehaviour
 
     public void ShowInterstitialBanner()
     {
+        // One interstitial, then none until Update's timer allows them again.
+        if (intBannerCanShow)
+        {
+            ShowInterstitial();
+            intBannerCanShow = false;
+        }
     }
 
     public void ShowVideoBanner()

@@ -30,6 +30,8 @@ public class HorseController : MonoBehaviour {
     }
 
     void Update() {
+        Move();
+        Turning();
         // fillAmount runs 0 to 1, so HP is read on a 0 to 100 scale; HP 60 fills the bar to 0.6.
         HPlabel.fillAmount = HP / 100;
         // The safe period counts down in seconds; the meow marker stays shown until it drops below

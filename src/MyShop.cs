@@ -408,6 +408,12 @@ public class MyShop : MonoBehaviour
 		PlayerPrefs.SetInt("shopcurrency",PlayerPrefs.GetInt("shopcurrency",0)+num);
 		setCoin(""+PlayerPrefs.GetInt("shopcurrency",0));
 		PlayerPrefs.Save();
+		// The lock items' controller keeps the same saved total.
+		if (RewardedVideoController.Instance)
+		{
+			RewardedVideoController.Instance.currency = PlayerPrefs.GetInt("shopcurrency",0);
+			RewardedVideoController.Instance.UpdateCurrencyUI();
+		}
 	}
 
 	public void ShowFirstReward()

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public enum UpgradeButtonStatus
+{
+    Available, AvailableForBuy, Bought, Locked
+}
