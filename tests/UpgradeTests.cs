@@ -30,6 +30,7 @@ public class UpgradeTests : World
 	{
 		PlayerPrefs.SetInt("shopcurrency", coins);
 		PlayerPrefs.SetInt("lockitem_0", 1);
+		Scenes.Shop();
 		rvc = Scenes.Controller(null);
 		var root = Scenes.Obj("Scene", null, false).transform;
 		var prefabs = Scenes.Obj("Prefabs", root, false).transform;
