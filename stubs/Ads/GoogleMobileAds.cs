@@ -1,16 +1,14 @@
 // Stand-in for the Google Mobile Ads SDK (GoogleMobileAds.Api), an ad service: a plain stand-in. LoadAd raises
 // OnAdLoaded; an interstitial's Show raises OnAdOpening then OnAdClosed; Show, Hide and Destroy keep their state.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace GoogleMobileAds.Api
 {
 	public class AdSize
 	{
-		public static readonly AdSize Banner = new AdSize(320, 50), Leaderboard = new AdSize(728, 90);
-		public readonly int width, height;
-		AdSize(int width, int height) { this.width = width; this.height = height; }
+		public static readonly AdSize Banner = new AdSize(), Leaderboard = new AdSize();
+		AdSize() { }
 	}
 
 	public enum AdPosition { Bottom }
@@ -23,18 +21,13 @@ namespace GoogleMobileAds.Api
 	public class AdRequest
 	{
 		public const string TestDeviceSimulator = "SIMULATOR";
-		public readonly List<string> testDevices;
-		AdRequest(List<string> testDevices) { this.testDevices = testDevices; }
+		AdRequest() { }
 
+		/// <summary>No ad is fetched here, so a request carries nothing.</summary>
 		public class Builder
 		{
-			readonly List<string> devices = new List<string>();
-			public Builder AddTestDevice(string deviceId)
-			{
-				devices.Add(deviceId);
-				return this;
-			}
-			public AdRequest Build() => new AdRequest(devices);
+			public Builder AddTestDevice(string deviceId) => this;
+			public AdRequest Build() => new AdRequest();
 		}
 	}
 
@@ -47,13 +40,11 @@ namespace GoogleMobileAds.Api
 	{
 		public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdClosed, OnAdLeavingApplication;
 		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-		public readonly string adUnitId;
 		public readonly AdSize size;
 		public bool isShown, isDestroyed;
 
 		public BannerView(string adUnitId, AdSize size, AdPosition position)
 		{
-			this.adUnitId = adUnitId;
 			this.size = size;
 		}
 

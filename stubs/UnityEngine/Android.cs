@@ -28,11 +28,7 @@ namespace UnityEngine
 		Type TargetType => target as Type ?? target.GetType();
 		object Instance => target is Type ? null : target;
 
-		object Member(string name)
-		{
-			var field = TargetType.GetField(name);
-			return field != null ? field.GetValue(Instance) : TargetType.GetProperty(name).GetValue(Instance);
-		}
+		object Member(string name) => TargetType.GetField(name).GetValue(Instance);
 
 		object Invoke(string methodName, object[] args)
 		{

@@ -21,7 +21,6 @@ namespace UnityEngine
 		public static Vector3 operator *(Vector3 v, float f) => new Vector3(v.x * f, v.y * f, v.z * f);
 		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
 		public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-		public override string ToString() => $"({x:0.##}, {y:0.##}, {z:0.##})";
 	}
 
 	public struct Quaternion
@@ -63,12 +62,9 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static System.Random generator = new System.Random();
-		public static void InitState(int seed) => generator = new System.Random(seed);
+		static readonly System.Random generator = new System.Random();
 		/// <summary>max is excluded; an empty range gives min.</summary>
 		public static int Range(int min, int max) => max <= min ? min : generator.Next(min, max);
-		/// <summary>max is included.</summary>
-		public static float Range(float min, float max) => min + (float)generator.NextDouble() * (max - min);
 	}
 
 	public static class Time

@@ -25,7 +25,6 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) => !(a == b);
 		public override bool Equals(object other) => other is Object o ? this == o : other is null && !this;
 		public override int GetHashCode() => base.GetHashCode();
-		public override string ToString() => name;
 
 		internal Object ShallowCopy() => (Object)MemberwiseClone();
 
@@ -123,7 +122,7 @@ namespace UnityEngine
 		public GameObject gameObject => owner;
 		public Transform transform => owner.transform;
 		public override string name { get => owner.name; set => owner.name = value; }
-		public string tag { get => owner.tag; set => owner.tag = value; }
+		public string tag => owner.tag;
 		public bool CompareTag(string value) => owner.tag == value;
 		public T GetComponent<T>() => owner.GetComponent<T>();
 		public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
