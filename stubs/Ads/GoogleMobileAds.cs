@@ -1,5 +1,5 @@
 // Stand-in for the Google Mobile Ads SDK (GoogleMobileAds.Api), an ad service: a plain stand-in. LoadAd raises
-// OnAdLoaded; an interstitial's Show raises OnAdOpening then OnAdClosed; Show, Hide and Destroy keep their state.
+// OnAdLoaded; an interstitial's Show raises OnAdOpening then OnAdClosed; a banner keeps whether it is shown.
 using System;
 using UnityEngine;
 
@@ -41,7 +41,7 @@ namespace GoogleMobileAds.Api
 		public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdClosed, OnAdLeavingApplication;
 		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 		public readonly AdSize size;
-		public bool isShown, isDestroyed;
+		public bool isShown;
 
 		public BannerView(string adUnitId, AdSize size, AdPosition position)
 		{
@@ -51,7 +51,7 @@ namespace GoogleMobileAds.Api
 		public void LoadAd(AdRequest request) => OnAdLoaded?.Invoke(this, EventArgs.Empty);
 		public void Show() => isShown = true;
 		public void Hide() => isShown = false;
-		public void Destroy() => isDestroyed = true;
+		public void Destroy() => isShown = false;
 	}
 
 	public class InterstitialAd
