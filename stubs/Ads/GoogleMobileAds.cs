@@ -58,14 +58,14 @@ namespace GoogleMobileAds.Api
 	{
 		public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdClosed, OnAdLeavingApplication;
 		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-		bool loaded, destroyed;
+		bool loaded;
 
 		public InterstitialAd(string adUnitId) { }
 
 		public void LoadAd(AdRequest request)
 		{
-			loaded = !destroyed;
-			if (loaded) OnAdLoaded?.Invoke(this, EventArgs.Empty);
+			loaded = true;
+			OnAdLoaded?.Invoke(this, EventArgs.Empty);
 		}
 
 		public bool IsLoaded() => loaded;
@@ -78,6 +78,6 @@ namespace GoogleMobileAds.Api
 			OnAdClosed?.Invoke(this, EventArgs.Empty);
 		}
 
-		public void Destroy() => loaded = !(destroyed = true);
+		public void Destroy() => loaded = false;
 	}
 }
