@@ -91,7 +91,7 @@ public static class Scenes
 		return item;
 	}
 
-	static LevelItem Carousel(Transform root, string name, int count)
+	public static LevelItem Carousel(Transform root, string name, int count)
 	{
 		var panel = Obj(name, root, false);
 		return new LevelItem

@@ -1,12 +1,10 @@
 using UnityEngine;
 
 public class AnimalController : MonoBehaviour {
-    public Animator animator;
-
     /// <summary>
-    /// Keeps the shown skin's animator as the one this animal drives.
+    /// Makes the shown skin's animator the one this animal's HorseController drives.
     /// </summary>
     public void SetAnimator(Animator newAnimator) {
-        animator = newAnimator;
+        GetComponent<HorseController>().modelAnimator = newAnimator;
     }
 }

@@ -87,10 +87,10 @@ public class Select : MonoBehaviour
                 menuIndex--;
             }
 
-            // Show the new panel before hiding the old one; when both indexes match, the hide
-            // would otherwise leave nothing visible.
-            menuItems[menuIndex].parentContainer.SetActive(true);
+            // Hide the old panel before showing the new one; when both indexes match, the same
+            // panel ends shown.
             menuItems[prevMenuIndex].parentContainer.SetActive(false);
+            menuItems[menuIndex].parentContainer.SetActive(true);
         }
         else
         {
@@ -115,8 +115,8 @@ public class Select : MonoBehaviour
                 menuIndex++;
             }
 
-            menuItems[menuIndex].parentContainer.SetActive(true);
             menuItems[prevMenuIndex].parentContainer.SetActive(false);
+            menuItems[menuIndex].parentContainer.SetActive(true);
         }
         else
         {

@@ -53,7 +53,10 @@ public class RoundTests : World
 		var kitten = Touching("Kitten");
 		Engine.Frame();
 		Assert.True(mouse.animators[1].gameObject.activeSelf);
-		Assert.Same(mouse.animators[1], mouse.controller.animator);
+		mouse.FPS.m_Input.y = 0.7f;
+		Engine.Frame();
+		Assert.Equal(1f, mouse.animators[1].GetFloat("MoveSpeed"));
+		mouse.FPS.m_Input.y = 0;
 
 		mouse.gameObject.SendMessage("OnTriggerEnter", kitten);
 		Engine.Frame(1f);

@@ -32,10 +32,13 @@ public class SelectTests : World
 		Assert.Equal(0, select.menuIndex);
 		select.SwitchRightchild();
 
+		var label = LoadingScreen.Instance.loadingLabel;
+		LoadingScreen.Instance.StartCoroutine(LoadingScreen.Instance.LabelUpdate());
+		Engine.Frame(0.5f);
+		Assert.Equal("Loading.", label.text);
 		select.Load();
 		Assert.Equal(new[] { 1, 1 }, BroGame.selectIndexes);
 		Assert.True(select.gameContainer.activeSelf && select.JoyStick.activeSelf);
-		var label = LoadingScreen.Instance.loadingLabel;
 		Assert.True(label.gameObject.activeSelf);
 		Assert.Equal("Loading", label.text);
 		Engine.Frame();
@@ -83,6 +86,19 @@ public class SelectTests : World
 		Assert.False(select.menuItems[1].parentContainer.activeSelf);
 		select.ShowHelpContainer();
 		Assert.False(select.gameContainer.activeSelf);
+	}
+
+	[Fact]
+	public void ParentArrowsKeepASingleCarouselShown()
+	{
+		var root = Scenes.Obj("Scene", null, false).transform;
+		var select = Scenes.Obj("Select", root).AddComponent<Select>();
+		select.menuItems = new[] { Scenes.Carousel(root, "Level", 1) };
+		root.gameObject.SetActive(true);
+		select.SwitchRightParent();
+		Assert.True(select.menuItems[0].parentContainer.activeSelf);
+		select.SwitchLeftParent();
+		Assert.True(select.menuItems[0].parentContainer.activeSelf);
 	}
 
 	[Fact]
