@@ -147,12 +147,13 @@ public class LockItem : MonoBehaviour {
         PlayerPrefs.SetInt("gkjs", 0);
         PlayerPrefs.Save();
         Debug.Log("关卡解锁");
-        // This refreshes the UI from the cached flag, not from the keys just written; those apply
-        // at the next InitLockItem.
+        // Re-reads this item's flag from the keys just written, then refreshes the UI.
+        available = PlayerPrefs.GetInt("lockitem_" + itemIndex, 0) == 1;
         UpdateLockUI(available);
     }
     void jspf(string msg)
     {
+        PlayerPrefs.SetInt("lockitem_" + 4, 1);
         PlayerPrefs.SetInt("lockitem_" + 5, 1);
         PlayerPrefs.SetInt("lockitem_" + 6, 1);
         PlayerPrefs.SetInt("lockitem_" + 7, 1);
@@ -161,6 +162,7 @@ public class LockItem : MonoBehaviour {
         PlayerPrefs.SetInt("pfjs", 0);
         PlayerPrefs.Save();
         Debug.Log("皮肤解锁");
+        available = PlayerPrefs.GetInt("lockitem_" + itemIndex, 0) == 1;
         UpdateLockUI(available);
     }
 }

@@ -83,19 +83,26 @@ public class LockTests : World
 	[Fact]
 	public void ChannelMessagesSaveUnlockFlagsAndAddCoins()
 	{
-		var rvc = Scenes.Controller(null);
+		var level = Scenes.Lock(Scenes.Obj("Level", null, false), TypeOfLock.Shop);
+		level.useGlobalLock = false;
+		level.localLockUI = Scenes.Obj("LocalLock", level.transform, false);
+		var rvc = Scenes.Controller(null, new[] { Scenes.Lock(Scenes.Obj("First", null, false), TypeOfLock.Simple) }, new[] { level });
 		Assert.False(rvc.isCJOK() || rvc.isPFOK());
 		rvc.jscj("");
 		Assert.True(rvc.isCJOK());
 		Assert.False(rvc.isPFOK());
 		rvc.jsall("");
 		Assert.True(rvc.isPFOK());
-		var item = Scenes.Lock(Scenes.Obj("Item"), TypeOfLock.Simple);
 		PlayerPrefs.DeleteAll();
-		item.gameObject.SendMessage("jspf", "");
-		item.gameObject.SendMessage("jscj", "");
-		Assert.True(rvc.isCJOK());
-		Assert.Equal(1, PlayerPrefs.GetInt("lockitem_9"));
+		level.gameObject.SetActive(true);
+		Assert.True(level.localLockUI.activeSelf);
+		level.gameObject.SendMessage("jscj", "");
+		Assert.Equal(12, level.itemIndex);
+		Assert.True(level.available);
+		Assert.False(level.localLockUI.activeSelf);
+		level.gameObject.SendMessage("jspf", "");
+		Assert.True(rvc.isPFOK());
+		Assert.Equal(1, PlayerPrefs.GetInt("lockitem_4"));
 		foreach (string msg in new[] { "0", "1", "2", "90", "91" })
 		{
 			rvc.gameObject.SendMessage("javaToU3d_back", msg);
