@@ -86,7 +86,7 @@ public class UpgradeButton : LockItem
 	{
 		if (lvlUpType == UpgradeLvlUpType.Simple)
 		{
-			if (buttonStatus == UpgradeButtonStatus.Available)
+			if (buttonStatus == UpgradeButtonStatus.Available || buttonStatus == UpgradeButtonStatus.AvailableForBuy)
 			{
 				localLockUI.SetActive(false);
 				currentUI.SetActive (false);
@@ -147,11 +147,8 @@ public class UpgradeButton : LockItem
 		price = newPrice;
 		priceLabel.text = price.ToString();
 
-		// Bought levels hide their price.
-		if (buttonStatus == UpgradeButtonStatus.Bought)
-		{
-			priceLabel.gameObject.SetActive(false);
-		}
+		// Bought levels hide their price; the others show it.
+		priceLabel.gameObject.SetActive(buttonStatus != UpgradeButtonStatus.Bought);
 	}
 
 	public void Unlock()

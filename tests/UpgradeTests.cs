@@ -88,6 +88,7 @@ public class UpgradeTests : World
 		Assert.Equal(UpgradeButtonStatus.Bought, speed[0].buttonStatus);
 		Assert.False(speed[0].priceLabel.gameObject.activeSelf);
 		Assert.Equal(UpgradeButtonStatus.AvailableForBuy, speed[1].buttonStatus);
+		Assert.False(speed[1].localLockUI.activeSelf);
 
 		Press(ui.categoryButtons[1]);
 		Press(color[1]);
@@ -103,6 +104,7 @@ public class UpgradeTests : World
 		Assert.False(ui.categoryContainer.activeSelf);
 		ui.items[1].GetComponent<LockItem>().Unlock();
 		Assert.True(ui.categoryContainer.activeSelf);
+		Assert.True(speed[0].priceLabel.gameObject.activeSelf);
 		ui.SwitchLeft();
 		Assert.Equal(UpgradeButtonStatus.Bought, speed[0].buttonStatus);
 	}
