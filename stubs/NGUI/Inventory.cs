@@ -34,9 +34,11 @@ public class InvEquipment : MonoBehaviour
 
 	public InvGameItem Equip(InvGameItem item) => Replace(item.baseItem.slot, item);
 
-	/// <summary>Puts item in the slot (none empties it) and returns the item that was there.</summary>
+	/// <summary>Puts item in the slot (none empties it) and returns the item that was there; an item of another
+	/// slot is not taken and is handed back.</summary>
 	public InvGameItem Replace(InvBaseItem.Slot slot, InvGameItem item)
 	{
+		if (item != null && item.baseItem.slot != slot) return item;
 		InvGameItem previous = GetItem(slot);
 		if (item == null) slots.Remove(slot);
 		else slots[slot] = item;
