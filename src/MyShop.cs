@@ -367,7 +367,7 @@ public class MyShop : MonoBehaviour
 				addCurrency(100);
 				payListener.videoReward = (reward) => 
 				{
-					addCurrency(200);
+					if (reward) addCurrency(200);
 				};
 				showVideo();
 			}
@@ -387,7 +387,7 @@ public class MyShop : MonoBehaviour
             setNGUI(true);
 			payListener.videoReward = (reward) =>
 			{
-				addCurrency(lastCoin);
+				if (reward) addCurrency(lastCoin);
 			};
 			showVideo();
 			Debug.Log("视频");

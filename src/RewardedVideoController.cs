@@ -372,7 +372,7 @@ public class RewardedVideoController : MonoBehaviour
 	{
 		MyShop.Ins.payListener.videoReward = new Action<bool>(res =>
 		{
-			this.javaToU3d_back("152");
+			if (res) this.javaToU3d_back("152");
 			return;
 		});
 

@@ -27,6 +27,10 @@ public class LockTests : World
 		simple.gameObject.SetActive(true);
 		Assert.True(rvc.simpleLockUI.activeSelf);
 		rvc.ShowSimpleLockDialog();
+		Activity.videoSkipped = true;
+		rvc.SimpleLockDialogYes();
+		Assert.False(simple.available);
+		Activity.videoSkipped = false;
 		rvc.SimpleLockDialogYes();
 		Assert.True(simple.available);
 		Assert.Equal(1, PlayerPrefs.GetInt("lockitem_2"));

@@ -119,6 +119,15 @@ public class ShopTests : World
 		Assert.False(At(shop, "Over").activeSelf);
 		Assert.Equal(450, Coins);
 		Assert.Equal(new[] { "showVideoAd", "onGameComplete", "showVideoAd", "onGameComplete" }, Activity.calls);
+
+		// A video closed before its end pays no bonus.
+		Activity.videoSkipped = true;
+		shop.ShowFirstReward();
+		Click(shop, "First/Button");
+		Assert.Equal(550, Coins);
+		shop.ShowGameoverReward();
+		Click(shop, "Over/Continue");
+		Assert.Equal(550, Coins);
 	}
 
 	[Fact]

@@ -1,6 +1,6 @@
 // Stand-in for the Android channel's activity (com.unity3d.player.UnityPlayer.currentActivity): billing, ads
 // and the device. It is not rebuilt: a plain stand-in that the game reaches through the Android bridge by name.
-// A purchase answers unpaid; only a test's own call may set answerPaid. Videos complete.
+// A purchase answers unpaid; only a test's own call may set answerPaid. Videos complete unless videoSkipped.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -15,8 +15,8 @@ namespace com.unity3d.player
 	{
 		AndroidJavaProxy payListener;
 
-		/// <summary>Settings: the channel's isBlack, and whether a purchase is paid (a test's own call only).</summary>
-		public bool black, answerPaid;
+		/// <summary>Settings: the channel's isBlack, whether a purchase is paid (a test's own call only), and whether a video ends unwatched.</summary>
+		public bool black, answerPaid, videoSkipped;
 		public readonly Device device = new Device();
 		/// <summary>The calls that reached the Java side, in order.</summary>
 		public readonly List<string> calls = new List<string>();
@@ -32,7 +32,7 @@ namespace com.unity3d.player
 		public void showVideoAd()
 		{
 			Record("showVideoAd");
-			payListener.Invoke("onVideoComplete", true);
+			payListener.Invoke("onVideoComplete", !videoSkipped);
 		}
 
 		public void showInsertAds() => Record("showInsertAds");
