@@ -213,10 +213,12 @@ public class AdMob : MonoBehaviour
         // Landscape-default devices get the wider Leaderboard size.
         if (GetDeviceDefaultOrientation() == 0)
         {
+            bannerView.Destroy();
             bannerView = new BannerView(adUnitID, AdSize.Banner, AdPosition.Bottom);
         }
         else if (GetDeviceDefaultOrientation() == 2)
         {
+            bannerView.Destroy();
             bannerView = new BannerView(adUnitID, AdSize.Leaderboard, AdPosition.Bottom);
         }
 

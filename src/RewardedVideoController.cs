@@ -95,7 +95,7 @@ public class RewardedVideoController : MonoBehaviour
         AddCurrency(videoRewardAmount, -1);
     }
 
-	private void OnDisable()
+	private void OnDestroy()
 	{
 		AdMob.OnRewardedVideoShown -= new AdMob.RewardedVideoShownEvent(PlaySuccess);
 		AdMob.OnRewardedVideoShown -= new AdMob.RewardedVideoShownEvent(CloseRewardDialog);
@@ -238,6 +238,7 @@ public class RewardedVideoController : MonoBehaviour
 			ClearLockItem();
 			return;
 		}
+		ClearLockItem();
 		currentLockItem = item;
 		if (currentLockItem.typeLock == TypeOfLock.Simple)
 		{
@@ -248,7 +249,7 @@ public class RewardedVideoController : MonoBehaviour
 			currentLockItemPriceLabel.text = currentLockItem.price.ToString();
 			buyPriceLabel.text = "-" + currentLockItem.price;
 		}
-		if ((float)item.itemIndex / 10f == 0f && !dontUseMultipliers && item.itemIndex != 1 && multiplierLabel != null && item.itemIndex - 1 > 0 && itemsRewardMultiplier.GetValue(item.itemIndex - 1) != null)
+		if (item.itemIndex / 10 == 0 && !dontUseMultipliers && item.itemIndex != 1 && multiplierLabel != null && item.itemIndex - 1 > 0 && itemsRewardMultiplier.GetValue(item.itemIndex - 1) != null)
 		{
 			multiplierLabel.text = itemsRewardMultiplier[item.itemIndex - 1].ToString();
             multiplierLabel.transform.parent.gameObject.SetActive(true);
@@ -266,6 +267,7 @@ public class RewardedVideoController : MonoBehaviour
 
 	public void SetTimeBasedItem(TimeBasedItem item)
 	{
+		ClearTimeBasedItem();
 		currentTimeBasedItem = item;
 		AdMob.OnRewardedVideoShown += new AdMob.RewardedVideoShownEvent(currentTimeBasedItem.OnVideoShown);
 	}
@@ -507,9 +509,9 @@ public class RewardedVideoController : MonoBehaviour
 		return value;
 	}
 
-	public int GetItemRewardMultiplierByIndex(int itemIndex)
+	public float GetItemRewardMultiplierByIndex(int itemIndex)
 	{
-		return (int)itemsRewardMultiplier[itemIndex];
+		return itemsRewardMultiplier[itemIndex];
 	}
 
 	public bool CanBuy(int price)

@@ -69,6 +69,7 @@ public class ScreenshotMaker : MonoBehaviour {
 		Destroy(rt);
 		 
 		byte[] bytes = screenShot.EncodeToPNG();
+		Destroy(screenShot);
 
 		string filename =ScreenShotName();
 
