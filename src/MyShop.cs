@@ -74,7 +74,7 @@ public class MyShop : MonoBehaviour
 			buyItem(3);
 		});
 		
-		Transform parent = base.transform.parent;
+		Transform parent = transform.parent;
 
         initPause(parent);
         initGift(parent);

@@ -97,28 +97,28 @@ public class RewardedVideoController : MonoBehaviour
 
 	private void OnDestroy()
 	{
-		AdMob.OnRewardedVideoShown -= new AdMob.RewardedVideoShownEvent(PlaySuccess);
-		AdMob.OnRewardedVideoShown -= new AdMob.RewardedVideoShownEvent(CloseRewardDialog);
-		AdMob.OnRewardedVideoShown -= new AdMob.RewardedVideoShownEvent(CloseSimpleLockDialog);
-		AdMob.OnRewardedVideoShown -= new AdMob.RewardedVideoShownEvent(CloseShopLockDialog);
-		AdMob.OnRewardedVideoNotShown -= new AdMob.RewardedVideoNotShownEvent(PlayDeny);
-		AdMob.OnRewardedVideoNotShown -= new AdMob.RewardedVideoNotShownEvent(CloseRewardDialog);
-		AdMob.OnRewardedVideoNotShown -= new AdMob.RewardedVideoNotShownEvent(CloseSimpleLockDialog);
-		AdMob.OnRewardedVideoNotShown -= new AdMob.RewardedVideoNotShownEvent(CloseShopLockDialog);
+		AdMob.OnRewardedVideoShown -= PlaySuccess;
+		AdMob.OnRewardedVideoShown -= CloseRewardDialog;
+		AdMob.OnRewardedVideoShown -= CloseSimpleLockDialog;
+		AdMob.OnRewardedVideoShown -= CloseShopLockDialog;
+		AdMob.OnRewardedVideoNotShown -= PlayDeny;
+		AdMob.OnRewardedVideoNotShown -= CloseRewardDialog;
+		AdMob.OnRewardedVideoNotShown -= CloseSimpleLockDialog;
+		AdMob.OnRewardedVideoNotShown -= CloseShopLockDialog;
 	}
 
 	private void Awake()
 	{
-		RewardedVideoController.Instance = this;
+		Instance = this;
 
-		AdMob.OnRewardedVideoShown += new AdMob.RewardedVideoShownEvent(PlaySuccess);
-		AdMob.OnRewardedVideoShown += new AdMob.RewardedVideoShownEvent(CloseRewardDialog);
-		AdMob.OnRewardedVideoShown += new AdMob.RewardedVideoShownEvent(CloseSimpleLockDialog);
-		AdMob.OnRewardedVideoShown += new AdMob.RewardedVideoShownEvent(CloseShopLockDialog);
-		AdMob.OnRewardedVideoNotShown += new AdMob.RewardedVideoNotShownEvent(PlayDeny);
-		AdMob.OnRewardedVideoNotShown += new AdMob.RewardedVideoNotShownEvent(CloseRewardDialog);
-		AdMob.OnRewardedVideoNotShown += new AdMob.RewardedVideoNotShownEvent(CloseSimpleLockDialog);
-		AdMob.OnRewardedVideoNotShown += new AdMob.RewardedVideoNotShownEvent(CloseShopLockDialog);
+		AdMob.OnRewardedVideoShown += PlaySuccess;
+		AdMob.OnRewardedVideoShown += CloseRewardDialog;
+		AdMob.OnRewardedVideoShown += CloseSimpleLockDialog;
+		AdMob.OnRewardedVideoShown += CloseShopLockDialog;
+		AdMob.OnRewardedVideoNotShown += PlayDeny;
+		AdMob.OnRewardedVideoNotShown += CloseRewardDialog;
+		AdMob.OnRewardedVideoNotShown += CloseSimpleLockDialog;
+		AdMob.OnRewardedVideoNotShown += CloseShopLockDialog;
 
         startVideoRewardAmount = videoRewardAmount;
 		freeRewardAmount = videoRewardAmount / 4;
@@ -146,17 +146,17 @@ public class RewardedVideoController : MonoBehaviour
 
 	private void Start()
 	{
-		if (RewardedVideoController.OnRewardedVideoControllerLoad != null)
+		if (OnRewardedVideoControllerLoad != null)
 		{
-			RewardedVideoController.OnRewardedVideoControllerLoad();
+			OnRewardedVideoControllerLoad();
 		}
 	}
 
 	private void CheckForVideoAds()
 	{
-		if (!(AdMob.Instance == null) && !AdMob.Instance.useRewardBasedVideo)
+		if (AdMob.Instance != null && !AdMob.Instance.useRewardBasedVideo)
 		{
-			base.gameObject.SetActive(false);
+			gameObject.SetActive(false);
 		}
 	}
 
@@ -227,7 +227,7 @@ public class RewardedVideoController : MonoBehaviour
 
 	private void InitAudioSource()
 	{
-		aSource = base.gameObject.AddComponent<AudioSource>();
+		aSource = gameObject.AddComponent<AudioSource>();
 		aSource.spatialBlend = 0f;
 	}
 
@@ -242,7 +242,7 @@ public class RewardedVideoController : MonoBehaviour
 		currentLockItem = item;
 		if (currentLockItem.typeLock == TypeOfLock.Simple)
 		{
-			AdMob.OnRewardedVideoShown += new AdMob.RewardedVideoShownEvent(currentLockItem.Unlock);
+			AdMob.OnRewardedVideoShown += currentLockItem.Unlock;
 		}
 		else if (currentLockItem.typeLock == TypeOfLock.Shop)
 		{
@@ -260,7 +260,7 @@ public class RewardedVideoController : MonoBehaviour
 	{
 		if (currentLockItem != null)
 		{
-			AdMob.OnRewardedVideoShown -= new AdMob.RewardedVideoShownEvent(currentLockItem.Unlock);
+			AdMob.OnRewardedVideoShown -= currentLockItem.Unlock;
 			currentLockItem = null;
 		}
 	}
@@ -269,14 +269,14 @@ public class RewardedVideoController : MonoBehaviour
 	{
 		ClearTimeBasedItem();
 		currentTimeBasedItem = item;
-		AdMob.OnRewardedVideoShown += new AdMob.RewardedVideoShownEvent(currentTimeBasedItem.OnVideoShown);
+		AdMob.OnRewardedVideoShown += currentTimeBasedItem.OnVideoShown;
 	}
 
 	private void ClearTimeBasedItem()
 	{
 		if (currentTimeBasedItem != null)
 		{
-			AdMob.OnRewardedVideoShown -= new AdMob.RewardedVideoShownEvent(currentTimeBasedItem.OnVideoShown);
+			AdMob.OnRewardedVideoShown -= currentTimeBasedItem.OnVideoShown;
 			currentTimeBasedItem = null;
 		}
 	}
@@ -476,20 +476,20 @@ public class RewardedVideoController : MonoBehaviour
 
 	public static string SecondsToTime(float seconds)
 	{
-		RewardedVideoController.microsecs = seconds - (float)((int)seconds);
+		microsecs = seconds - (float)((int)seconds);
 		if (seconds > 3600f)
 		{
-			RewardedVideoController.hours = (int)seconds / 3600;
-			RewardedVideoController.mins = (int)seconds / 60 - RewardedVideoController.hours * 60;
-			RewardedVideoController.result = string.Format("{0:0}h:{1:00}m", RewardedVideoController.hours, RewardedVideoController.mins);
+			hours = (int)seconds / 3600;
+			mins = (int)seconds / 60 - hours * 60;
+			result = string.Format("{0:0}h:{1:00}m", hours, mins);
 		}
 		else
 		{
-			RewardedVideoController.secs = (int)seconds % 60;
-			RewardedVideoController.mins = (int)seconds / 60;
-			RewardedVideoController.result = string.Format("{0:0}m:{1:00}s", RewardedVideoController.mins, RewardedVideoController.secs);
+			secs = (int)seconds % 60;
+			mins = (int)seconds / 60;
+			result = string.Format("{0:0}m:{1:00}s", mins, secs);
 		}
-		return RewardedVideoController.result;
+		return result;
 	}
 
 	public int AddCurrency(int value, int itemIndex = -1)
