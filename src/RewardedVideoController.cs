@@ -65,7 +65,7 @@ public class RewardedVideoController : MonoBehaviour
 
 	public List<ListOfList> lockItems = new List<ListOfList>();
 
-	public float[] itemsRewardMultiplier = new float[7] { 1f, 1.25f, 1.25f, 2f, 3f, 4f, 5f };
+	public float[] itemsRewardMultiplier = new float[] { 1f, 1.25f, 1.25f, 2f, 3f, 4f, 5f };
 
 	public int videoRewardAmount = 2000;
 
@@ -214,7 +214,7 @@ public class RewardedVideoController : MonoBehaviour
 						{
 							multiplier = listItem.multiplier;
 						}
-						listItem.price = (lockItem.price = freeRewardAmount * (shopPosition - 1) + (int)((float)(startVideoRewardAmount / 2) * ((float)shopPosition * multiplier)));
+						listItem.price = lockItem.price = freeRewardAmount * (shopPosition - 1) + (int)(startVideoRewardAmount / 2 * (shopPosition * multiplier));
 					}
 					shopItems.Add(lockItem);
 					shopPosition++;
@@ -476,7 +476,7 @@ public class RewardedVideoController : MonoBehaviour
 
 	public static string SecondsToTime(float seconds)
 	{
-		microsecs = seconds - (float)((int)seconds);
+		microsecs = seconds - (int)seconds;
 		if (seconds > 3600f)
 		{
 			hours = (int)seconds / 3600;
@@ -499,12 +499,12 @@ public class RewardedVideoController : MonoBehaviour
 		{
 			multiplier = itemsRewardMultiplier[itemIndex];
 		}
-		currency += (int)((float)value * multiplier);
+		currency += (int)(value * multiplier);
 		SaveCurrency();
 		UpdateCurrencyUI();
 		if (itemIndex != -1)
 		{
-			return (int)((float)value * multiplier);
+			return (int)(value * multiplier);
 		}
 		return value;
 	}

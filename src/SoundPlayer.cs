@@ -104,7 +104,7 @@ public class SoundPlayer : MonoBehaviour
     {
         GameObject newOneShotObject = new GameObject();
 
-        newOneShotObject.transform.parent = this.transform.transform;
+        newOneShotObject.transform.parent = this.transform;
 
         AudioSource newAudioSource = newOneShotObject.AddComponent<AudioSource>();
 
@@ -168,7 +168,7 @@ public class SoundPlayer : MonoBehaviour
     {
         GameObject newLoopObject = new GameObject();
 
-        newLoopObject.transform.parent = this.transform.transform;
+        newLoopObject.transform.parent = this.transform;
 
         AudioSource newAudioSource = newLoopObject.AddComponent<AudioSource>();
 
