@@ -131,7 +131,7 @@ public class LockItem : MonoBehaviour {
         // Currency is spent only when CanBuy allows it; otherwise nothing changes.
         if (RVC.CanBuy(price))
         {
-            RVC.AddCurrency(-price, -1);
+            RVC.AddCurrency(-price);
             Unlock();
         }
     }

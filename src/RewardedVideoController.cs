@@ -86,13 +86,13 @@ public class RewardedVideoController : MonoBehaviour
 	//FREE REWARD
 	public void FreeReward()
 	{
-        AddCurrency(freeRewardAmount, -1);
+        AddCurrency(freeRewardAmount);
 	}
 
 	//VIDEO REWARD
 	public void VideoReward()
 	{
-        AddCurrency(videoRewardAmount, -1);
+        AddCurrency(videoRewardAmount);
     }
 
 	private void OnDestroy()
@@ -550,24 +550,24 @@ public class RewardedVideoController : MonoBehaviour
 		Debug.Log("RewardedVideoController==javaToU3d_back==" + str);
 		if (str == "0")
 		{
-            AddCurrency(2000, -1);
+            AddCurrency(2000);
 		}
 		if (str == "1")
 		{
-            AddCurrency(4000, -1);
+            AddCurrency(4000);
         }
 		if (str == "2")
 		{
-            AddCurrency(8500, -1);
+            AddCurrency(8500);
         }
 		if (str == "90")
 		{
-            AddCurrency(8000, -1);
+            AddCurrency(8000);
         }
 
 		if (str == "91")
 		{
-            AddCurrency(50000, -1);
+            AddCurrency(50000);
         }
 
 		if (str == "151")

@@ -198,7 +198,7 @@ public class UpgradeButton : LockItem
 		// Currency is taken only when affordable, and before the level is unlocked.
 		if (RVC.CanBuy(price))
 		{
-			RVC.AddCurrency(-price, -1);
+			RVC.AddCurrency(-price);
 			Unlock();
 		}
 	}
