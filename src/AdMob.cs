@@ -211,12 +211,12 @@ public class AdMob : MonoBehaviour
 
         // GetDeviceDefaultOrientation only returns PORTRAIT (0) or LANDSCAPE (2).
         // Landscape-default devices get the wider Leaderboard size.
-        if (GetDeviceDefaultOrientation() == 0)
+        if (GetDeviceDefaultOrientation() == PORTRAIT)
         {
             bannerView.Destroy();
             bannerView = new BannerView(adUnitID, AdSize.Banner, AdPosition.Bottom);
         }
-        else if (GetDeviceDefaultOrientation() == 2)
+        else if (GetDeviceDefaultOrientation() == LANDSCAPE)
         {
             bannerView.Destroy();
             bannerView = new BannerView(adUnitID, AdSize.Leaderboard, AdPosition.Bottom);
